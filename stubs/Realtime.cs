@@ -1,0 +1,12 @@
+// Stand-in for Photon Realtime's player and room options.
+namespace Photon.Realtime;
+
+public class Player
+{
+    public int ActorNumber { get; internal set; } = -1;
+}
+
+public class RoomOptions
+{
+    public int MaxPlayers;
+}
