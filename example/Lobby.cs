@@ -1,13 +1,10 @@
-using System.Linq;
 using System.Reflection;
 using Photon.Pun;
 using Photon.Voice.Unity;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
-// Builds the Lobby scene and the IntPlayer prefab in code, as their files in the Unity project hold them,
-// and gives the pointer and the other players' clients to the host.
+// Builds the Lobby scene and the IntPlayer prefab as their Unity files hold them.
 public static class Lobby
 {
     public static void Build()
@@ -16,13 +13,11 @@ public static class Lobby
         EngineHost.Axes.Clear();
         PhotonNetwork.Reset();
 
-        GameObject mainCamera = new GameObject("Main Camera") { tag = "MainCamera" };
-        mainCamera.AddComponent<Camera>();
-        mainCamera.transform.position = new Vector3(0, 10, 0);
-        mainCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
+        Transform mainCamera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform;
+        mainCamera.position = new Vector3(0, 10, 0);
+        mainCamera.rotation = Quaternion.Euler(90, 0, 0);
 
-        GameObject background = new GameObject("Background") { tag = "Background" };
-        background.AddComponent<Collider>().bounds = new Bounds(Vector3.zero, new Vector3(10, 0, 10));
+        new GameObject("Background") { tag = "Background" }.AddComponent<Collider>().bounds = new Bounds(Vector3.zero, new Vector3(10, 0, 10));
 
         new GameObject("IntPlayerGenerator").AddComponent<IntPlayerGenerator>();
 
@@ -58,17 +53,4 @@ public static class Lobby
             return player;
         };
     }
-
-    // The pointer begins a drag at one pixel on one's own avatar, drags it to another and ends there.
-    public static void Drag(Vector2 from, Vector2 to)
-    {
-        IntPlayerController own = EngineHost.All<IntPlayerController>().First(c => c.GetComponent<PhotonView>().IsMine);
-        own.OnBeginDrag(new PointerEventData { position = from });
-        own.OnDrag(new PointerEventData { position = to });
-        own.OnEndDrag(new PointerEventData { position = to });
-    }
-
-    // That player's client tells everyone whether they speak.
-    public static void Speak(int actorNumber, bool speaking) =>
-        EngineHost.All<PhotonView>().First(v => v.Owner.ActorNumber == actorNumber).RPC("UpdateSpeakingStatus", RpcTarget.All, actorNumber, speaking);
 }

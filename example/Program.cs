@@ -5,7 +5,7 @@ using Photon.Voice.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-// The host's part: plays the Lobby scene at 0.1 s a frame, fed with the commands read from standard input.
+// The host: plays the Lobby scene at 0.1 s a frame with the commands read from standard input.
 Lobby.Build();
 string line;
 while ((line = Console.ReadLine()) != null)
@@ -13,19 +13,24 @@ while ((line = Console.ReadLine()) != null)
     string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     try
     {
+        Func<int, float> n = i => float.Parse(w[i]);
         switch (w[0])
         {
             case "frames":
-                for (int i = int.Parse(w[1]); i > 0; i--)
+                for (int i = 0; i < n(1); i++)
                 {
                     EngineHost.Frame(0.1f);
                 }
                 break;
             case "axis" when w[1] is "Horizontal" or "Vertical":
-                EngineHost.Axes[w[1]] = float.Parse(w[2]);
+                EngineHost.Axes[w[1]] = n(2);
                 break;
             case "drag":
-                Lobby.Drag(new Vector2(float.Parse(w[1]), float.Parse(w[2])), new Vector2(float.Parse(w[3]), float.Parse(w[4])));
+                IntPlayerController own = EngineHost.All<PhotonView>().First(v => v.IsMine).GetComponent<IntPlayerController>();
+                PointerEventData to = new() { position = new(n(3), n(4), 0) };
+                own.OnBeginDrag(new() { position = new(n(1), n(2), 0) });
+                own.OnDrag(to);
+                own.OnEndDrag(to);
                 break;
             case "mic":
                 Recorder.PlayWav(w[1]);
@@ -34,7 +39,7 @@ while ((line = Console.ReadLine()) != null)
                 PhotonNetwork.JoinOther("IntPlayer");
                 break;
             case "speak" when w[2] is "on" or "off":
-                Lobby.Speak(int.Parse(w[1]), w[2] == "on");
+                EngineHost.All<PhotonView>().First(v => v.Owner.ActorNumber == n(1)).RPC("UpdateSpeakingStatus", RpcTarget.All, (int)n(1), w[2] == "on");
                 break;
             case "load":
                 EngineHost.All<SceneLoader>()[0].LoadScene();
@@ -45,14 +50,12 @@ while ((line = Console.ReadLine()) != null)
     }
     catch (Exception e)
     {
-        Console.WriteLine(e.GetBaseException().Message);
-        Console.WriteLine("usage: frames N | axis Horizontal|Vertical V | drag X1 Y1 X2 Y2 | mic FILE | join | speak ACTOR on|off | load");
+        Console.WriteLine(e.GetBaseException().Message + "\nusage: frames N | axis Horizontal|Vertical V | drag X1 Y1 X2 Y2 | mic FILE | join | speak ACTOR on|off | load");
         continue;
     }
-    foreach (PhotonView view in EngineHost.All<PhotonView>())
+    foreach (PhotonView v in EngineHost.All<PhotonView>())
     {
-        Transform t = view.transform;
-        Console.WriteLine($"avatar {view.Owner.ActorNumber} mine {view.IsMine} at {t.position} heading {Heading(t):F0} head {Heading(t.GetChild(0)):F0} alpha {view.GetComponent<Renderer>().material.color.a} speaking {Parameter.isSpeaking[view.Owner.ActorNumber]}");
+        Console.WriteLine($"avatar {v.Owner.ActorNumber} mine {v.IsMine} at {v.transform.position} heading {Heading(v.transform):F0} head {Heading(v.transform.GetChild(0)):F0} alpha {v.GetComponent<Renderer>().material.color.a} speaking {Parameter.isSpeaking[v.Owner.ActorNumber]}");
     }
     Console.WriteLine($"seats {string.Join(" ", EngineHost.Objects.Where(o => o.name.StartsWith("Seat")).Select(o => o.transform.position))}");
     Console.WriteLine("scene " + EngineHost.SceneName);

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN 2 and Photon's cloud: an in-process server holding rooms and players, no network.
+// Stand-in for Photon PUN 2 and Photon's cloud: an in-process server of rooms and players, no network.
 using System;
 using System.Collections.Generic;
 using Photon.Realtime;
@@ -8,26 +8,23 @@ namespace Photon.Pun;
 
 public static class PhotonNetwork
 {
-    record Made(string PrefabName, Vector3 Position, Quaternion Rotation, Player Owner);
-
     class Room
     {
         public int MaxPlayers, LastActorNumber;
-        public readonly List<Made> Instantiated = new();
+        public readonly List<Func<GameObject>> Instantiated = new();
     }
 
     static readonly List<Room> rooms = new();
     static Room currentRoom;
     public static Player LocalPlayer { get; private set; }
 
-    // Prefabs are engine assets: the host registers a function that builds each one inactive.
+    // Host side: a function that builds each prefab inactive.
     public static readonly Dictionary<string, Func<GameObject>> Prefabs = new();
 
     public static void Reset()
     {
         rooms.Clear();
         currentRoom = null;
-        LocalPlayer = new Player();
     }
 
     public static void ConnectUsingSettings() => Callback(c => c.OnConnectedToMaster());
@@ -55,14 +52,18 @@ public static class PhotonNetwork
     {
         LocalPlayer = new Player { ActorNumber = ++room.LastActorNumber };
         currentRoom = room;
-        room.Instantiated.ForEach(made => Build(made));
+        room.Instantiated.ForEach(build => build());
         Callback(c => c.OnJoinedRoom());
     }
 
-    // Kept in the room for later joiners.
-    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation) => Build(Keep(currentRoom, new Made(prefabName, position, rotation, LocalPlayer)));
+    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation)
+    {
+        Player owner = LocalPlayer;
+        currentRoom.Instantiated.Add(() => Build(prefabName, position, rotation, owner));
+        return currentRoom.Instantiated[^1]();
+    }
 
-    // Host side: another client joins the room with space (or creates one) and instantiates a prefab there.
+    // Host side: another client joins and instantiates a prefab.
     public static void JoinOther(string prefabName)
     {
         Room room = rooms.Find(r => r.LastActorNumber < r.MaxPlayers);
@@ -70,25 +71,20 @@ public static class PhotonNetwork
         {
             rooms.Add(room = new Room { MaxPlayers = 20 });
         }
-        Made made = Keep(room, new Made(prefabName, Vector3.zero, Quaternion.identity, new Player { ActorNumber = ++room.LastActorNumber }));
+        Player other = new Player { ActorNumber = ++room.LastActorNumber };
+        room.Instantiated.Add(() => Build(prefabName, Vector3.zero, Quaternion.identity, other));
         if (room == currentRoom)
         {
-            Build(made);
+            room.Instantiated[^1]();
         }
     }
 
-    static Made Keep(Room room, Made made)
+    static GameObject Build(string prefabName, Vector3 position, Quaternion rotation, Player owner)
     {
-        room.Instantiated.Add(made);
-        return made;
-    }
-
-    static GameObject Build(Made made)
-    {
-        GameObject built = Prefabs[made.PrefabName]();
-        built.GetComponent<PhotonView>().Owner = made.Owner;
-        built.transform.position = made.Position;
-        built.transform.rotation = made.Rotation;
+        GameObject built = Prefabs[prefabName]();
+        built.GetComponent<PhotonView>().Owner = owner;
+        built.transform.position = position;
+        built.transform.rotation = rotation;
         built.SetActive(true);
         return built;
     }
@@ -108,7 +104,6 @@ public class PhotonView : MonoBehaviour
     public Player Owner { get; internal set; }
     public bool IsMine => Owner == PhotonNetwork.LocalPlayer;
 
-    // Runs the [PunRPC] method of that name on this object's components, on this client.
     public void RPC(string methodName, RpcTarget target, params object[] parameters)
     {
         foreach (Component c in gameObject.components.ToArray())

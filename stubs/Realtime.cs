@@ -3,7 +3,7 @@ namespace Photon.Realtime;
 
 public class Player
 {
-    public int ActorNumber { get; internal set; } = -1;
+    public int ActorNumber { get; internal set; }
 }
 
 public class RoomOptions

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: the scene's objects, transforms, frame loop, maths, camera rays,
-// input axes, log and scene loading that the scripts call. No renderer and no audio output.
+// Stand-in for the Unity engine's objects, frame loop, maths, camera rays, input and log; no renderer or audio.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +7,6 @@ using N = System.Numerics;
 
 namespace UnityEngine;
 
-// The host's side: the current scene, its frame loop and the input axes.
 public static class EngineHost
 {
     public static readonly List<GameObject> Objects = new();
@@ -16,7 +14,6 @@ public static class EngineHost
     public static string SceneName;
 
     public static T[] All<T>() => Objects.SelectMany(o => o.components).OfType<T>().ToArray();
-
     internal static T[] Behaviours<T>() where T : Behaviour => All<T>().Where(b => b.isActiveAndEnabled).ToArray();
 
     public static void Frame(float deltaTime)
@@ -47,8 +44,7 @@ public class GameObject
     public GameObject(string name)
     {
         this.name = name;
-        transform = new Transform { gameObject = this };
-        components.Add(transform);
+        components.Add(transform = new Transform { gameObject = this });
         EngineHost.Objects.Add(this);
     }
 
@@ -61,7 +57,6 @@ public class GameObject
     }
 
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-
     public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
 
     public void SetActive(bool value)
@@ -77,10 +72,7 @@ public class GameObject
             c.awoken = true;
             c.Call("Awake");
         }
-        foreach (Transform child in transform.children)
-        {
-            child.gameObject.Wake();
-        }
+        Array.ForEach(transform.children, child => child.gameObject.Wake());
     }
 
     public static GameObject FindGameObjectWithTag(string tag) => EngineHost.Objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy);
@@ -91,11 +83,8 @@ public class Component
     internal bool awoken, started;
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
-
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-
     internal MethodInfo Method(string name) => GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-
     internal void Call(string name) => Method(name)?.Invoke(this, null);
 }
 
@@ -107,7 +96,6 @@ public class Behaviour : Component
 
 public class MonoBehaviour : Behaviour;
 
-// Scale is not modelled.
 public class Transform : Component
 {
     public Transform parent;
@@ -131,61 +119,46 @@ public class Transform : Component
     }
 
     public Vector3 forward => rotation * Vector3.forward;
-
     public void Rotate(float xAngle, float yAngle, float zAngle) => localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
-
     public Vector3 InverseTransformPoint(Vector3 point) => Quaternion.Inverse(rotation) * (point - position);
-}
-
-public struct Vector2
-{
-    public float x, y;
-    public Vector2(float x, float y) => (this.x, this.y) = (x, y);
 }
 
 public struct Vector3
 {
     public float x, y, z;
     public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
-
     public static Vector3 zero => new();
-    public static Vector3 up => new Vector3(0, 1, 0);
-    public static Vector3 forward => new Vector3(0, 0, 1);
+    public static Vector3 up => new(0, 1, 0);
+    public static Vector3 forward => new(0, 0, 1);
     public float sqrMagnitude => Dot(this, this);
     public Vector3 normalized => sqrMagnitude > 1e-10f ? this * (1f / MathF.Sqrt(sqrMagnitude)) : zero;
-
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static float Distance(Vector3 a, Vector3 b) => MathF.Sqrt((a - b).sqrMagnitude);
-    public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+    public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => a + -b;
     public static Vector3 operator -(Vector3 a) => a * -1f;
-    public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+    public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
     public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
     public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-    public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
     public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
-// Left-handed, y up: Euler turns about z, then x, then y.
 public struct Quaternion
 {
     N.Quaternion q;
     Quaternion(N.Quaternion q) => this.q = q;
-
-    public static Quaternion identity => new Quaternion(N.Quaternion.Identity);
-
-    public static Quaternion Euler(float x, float y, float z) => new Quaternion(N.Quaternion.CreateFromYawPitchRoll(y * Mathf.Deg2Rad, x * Mathf.Deg2Rad, z * Mathf.Deg2Rad));
+    public static Quaternion identity => new(N.Quaternion.Identity);
+    public static Quaternion Euler(float x, float y, float z) => new(N.Quaternion.CreateFromYawPitchRoll(y * Mathf.Deg2Rad, x * Mathf.Deg2Rad, z * Mathf.Deg2Rad));
 
     // No roll: up is the world's.
     public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) => Euler(-MathF.Asin(forward.normalized.y) * Mathf.Rad2Deg, Mathf.Atan2(forward.x, forward.z) * Mathf.Rad2Deg, 0f);
-
-    public static Quaternion Inverse(Quaternion rotation) => new Quaternion(N.Quaternion.Inverse(rotation.q));
-    public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(a.q * b.q);
+    public static Quaternion Inverse(Quaternion rotation) => new(N.Quaternion.Inverse(rotation.q));
+    public static Quaternion operator *(Quaternion a, Quaternion b) => new(a.q * b.q);
 
     public static Vector3 operator *(Quaternion rotation, Vector3 point)
     {
         N.Vector3 v = N.Vector3.Transform(new(point.x, point.y, point.z), rotation.q);
-        return new Vector3(v.X, v.Y, v.Z);
+        return new(v.X, v.Y, v.Z);
     }
 }
 
@@ -252,8 +225,8 @@ public class Camera : Behaviour
     public Ray ScreenPointToRay(Vector3 pos)
     {
         float tan = MathF.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
-        Vector3 view = new Vector3((2f * pos.x / pixelWidth - 1f) * tan * pixelWidth / pixelHeight, (2f * pos.y / pixelHeight - 1f) * tan, 1f);
-        return new Ray(transform.position, transform.rotation * view);
+        Vector3 view = new((2f * pos.x / pixelWidth - 1f) * tan * pixelWidth / pixelHeight, (2f * pos.y / pixelHeight - 1f) * tan, 1f);
+        return new(transform.position, transform.rotation * view);
     }
 }
 
@@ -275,8 +248,7 @@ public class Collider : Component
 
 public enum AudioRolloffMode
 {
-    Logarithmic,
-    Linear
+    Logarithmic
 }
 
 public class AudioSource : Behaviour

@@ -3,7 +3,6 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        // No scene files exist: the loaded scene starts empty.
         public static void LoadScene(string sceneName)
         {
             EngineHost.Objects.Clear();
@@ -16,7 +15,7 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public Vector2 position;
+        public Vector3 position;
     }
 
     public interface IBeginDragHandler
