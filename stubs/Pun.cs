@@ -17,6 +17,7 @@ public static class PhotonNetwork
     static readonly List<Room> rooms = new();
     static Room currentRoom;
     public static Player LocalPlayer { get; private set; }
+    static Room OpenRoom => rooms.Find(r => r.LastActorNumber < r.MaxPlayers);
 
     // Host side: a function that builds each prefab inactive.
     public static readonly Dictionary<string, Func<GameObject>> Prefabs = new();
@@ -31,7 +32,7 @@ public static class PhotonNetwork
 
     public static void JoinRandomRoom()
     {
-        Room room = rooms.Find(r => r.LastActorNumber < r.MaxPlayers);
+        Room room = OpenRoom;
         if (room == null)
         {
             Callback(c => c.OnJoinRandomFailed(32760, "No match found"));
@@ -66,7 +67,7 @@ public static class PhotonNetwork
     // Host side: another client joins and instantiates a prefab.
     public static void JoinOther(string prefabName)
     {
-        Room room = rooms.Find(r => r.LastActorNumber < r.MaxPlayers);
+        Room room = OpenRoom;
         if (room == null)
         {
             rooms.Add(room = new Room { MaxPlayers = 20 });
