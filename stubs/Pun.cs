@@ -109,9 +109,9 @@ public class PhotonView : MonoBehaviour
     {
         foreach (Component c in gameObject.components.ToArray())
         {
-            if (c.Method(methodName)?.IsDefined(typeof(PunRPC), false) == true)
+            if (c.Method(methodName) is { } method && method.IsDefined(typeof(PunRPC), false))
             {
-                c.Method(methodName).Invoke(c, parameters);
+                method.Invoke(c, parameters);
             }
         }
     }

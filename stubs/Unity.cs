@@ -67,7 +67,11 @@ public class GameObject
 
     void Wake()
     {
-        foreach (Component c in components.Where(c => !c.awoken && activeInHierarchy).ToArray())
+        if (!activeInHierarchy)
+        {
+            return;
+        }
+        foreach (Component c in components.Where(c => !c.awoken).ToArray())
         {
             c.awoken = true;
             c.Call("Awake");
