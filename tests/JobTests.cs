@@ -97,7 +97,7 @@ public class JobTests
 
         AudioSource other = Get<AudioSource>(1);
         Assert.True(other.enabled && Get<Speaker>(1).enabled && !Get<Recorder>(1).enabled);
-        Assert.Equal((1f, Parameter.minVolumeDistance, Parameter.maxVolumeDistance), (other.spatialBlend, other.minDistance, other.maxDistance));
+        Assert.Equal((1f, 0.5f, 2f), (other.spatialBlend, other.minDistance, other.maxDistance));
         Get<PhotonView>(2).RPC("UpdateSpeakingStatus", RpcTarget.All, 1, true);
         Assert.False(Parameter.isSpeaking[1]);
     }

@@ -4,8 +4,8 @@ public class Parameter : MonoBehaviour
 {
     public static bool[] isSpeaking = new bool[21];
     public static float speakingThreshold = 0.03f; // 発話判定の閾値
-    public static float maxVolumeDistance = 0.5f;
-    public static float minVolumeDistance = 2.0f;
+    public static float maxVolumeDistance = 2.0f;
+    public static float minVolumeDistance = 0.5f;
 
     public static Color32[] color = new Color32[]
     {
