@@ -4,9 +4,9 @@ public class PlayerHeadFaceOrigin : MonoBehaviour
 {
     void Update()
     {
-        Vector3 localPos = transform.position;
+        Vector3 worldPos = transform.position;
 
-        Vector3 directionToCenter = new Vector3(-localPos.x, 0f, -localPos.z);
+        Vector3 directionToCenter = new Vector3(-worldPos.x, 0f, -worldPos.z);
 
         if (directionToCenter.sqrMagnitude > 0.001f)
         {
