@@ -68,8 +68,7 @@ public class IntPlayerController : MonoBehaviour, IDragHandler, IBeginDragHandle
         {
             Vector3 moveDirection = transform.forward * verticalInput * moveSpeed * Time.deltaTime;
             Vector3 candidatePosition = transform.position + moveDirection;
-            Vector3 clampedPosition = ClampToBackgroundBounds(candidatePosition);
-            transform.position = clampedPosition;
+            transform.position = ClampToBackgroundBounds(candidatePosition);
         }
     }
 

@@ -10,8 +10,7 @@ public class PlayerHeadFaceOrigin : MonoBehaviour
 
         if (directionToCenter.sqrMagnitude > 0.001f)
         {
-            Quaternion lookRotation = Quaternion.LookRotation(directionToCenter.normalized, Vector3.up);
-            transform.rotation = lookRotation;
+            transform.rotation = Quaternion.LookRotation(directionToCenter.normalized, Vector3.up);
         }
     }
 }

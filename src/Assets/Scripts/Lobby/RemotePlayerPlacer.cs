@@ -60,8 +60,7 @@ public class RemotePlayerPlacer : MonoBehaviour
             Vector3 dirToCenter = -localPos;
             if (dirToCenter.sqrMagnitude > 0.0001f)
             {
-                Quaternion targetRot = Quaternion.LookRotation(dirToCenter.normalized, Vector3.up);
-                child.localRotation = targetRot;
+                child.localRotation = Quaternion.LookRotation(dirToCenter.normalized, Vector3.up);
             }
         }
     }
