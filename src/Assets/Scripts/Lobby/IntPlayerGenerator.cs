@@ -22,9 +22,9 @@ public class IntPlayerGenerator : MonoBehaviourPunCallbacks
     public override void OnJoinRandomFailed(short returnCode, string message)
     {
         // ルームが無い場合は新規作成
-        RoomOptions ro = new RoomOptions();
-        ro.MaxPlayers = 20; 
-        PhotonNetwork.CreateRoom(null, ro);
+        RoomOptions roomOptions = new RoomOptions();
+        roomOptions.MaxPlayers = 20; 
+        PhotonNetwork.CreateRoom(null, roomOptions);
     }
 
     public override void OnJoinedRoom()
